@@ -1,0 +1,31 @@
+using UnityEngine;
+using Xunit;
+
+public class ComboTests : StageScene
+{
+	[Fact]
+	public void HitsScoreHitAndAirCombosThroughBallAndArrow()
+	{
+		Build();
+		Frames(2);
+		Touch(Fire(), Balls()[0].gameObject);
+		Assert.Equal(2, Balls().Length);
+		Assert.Equal(100, combo.GetHitComboScore());
+
+		// The other half before it bounces: an air combo on the same ball, worth step 1's 200.
+		Touch(Fire(), Balls()[1].gameObject);
+		Assert.Equal(200, combo.GetAirComboScore());
+		Assert.Equal(100, combo.GetHitComboScore());
+
+		// A column into a wall resets the hit combo; a bounce ends the air combo.
+		GameObject wall = Obj("Wall", typeof(SphereCollider));
+		wall.tag = "Wall";
+		Touch(Fire(), wall);
+		BallScript half = Balls()[0];
+		half.gameObject.SendMessage("OnCollisionEnter", new Collision(Obj("bWall"), half.transform.position));
+		Touch(Fire(), half.gameObject);
+		Assert.Equal(300, combo.GetHitComboScore());
+		Assert.Equal(200, combo.GetAirComboScore());
+		Assert.Equal(500 + (int)timer.RemainTime(), combo.GetTotalPlayScore());
+	}
+}
