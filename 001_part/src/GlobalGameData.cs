@@ -12,7 +12,7 @@ using System.Text;
 public class GlobalGameData : MonoBehaviour {
 	
 	public int iMainStageNum = 2;
-	public int iSubStageNum = 3;
+	public int iSubStageNum = 36;
 	public int iRankingMaxNum = 3; //1,2,3등 순위표
 	
 	//현재 진행중인 스테이지
@@ -141,8 +141,8 @@ public class GlobalGameData : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The stored string is flat "score,time" pairs in main, sub, rank order; with 2 main stages, 3
-	/// sub stages and 3 ranks that is 36 values.
+	/// The stored string is flat "score,time" pairs in main, sub, rank order; with 2 main stages, 36
+	/// sub stages and 3 ranks that is 432 values.
 	/// </summary>
 	void LoadPlayerPrefsData()
 	{
@@ -159,8 +159,8 @@ public class GlobalGameData : MonoBehaviour {
 			{
 				for(int k=0; k<iRankingMaxNum; k++)
 				{
-					// With 3 sub stages and 3 ranks, main 1, sub 2, rank 0 gives 18 + 12 + 0 = 30
-					// for the score and 31 for the time.
+					// With 36 sub stages and 3 ranks, main 1, sub 2, rank 0 gives 216 + 12 + 0 = 228
+					// for the score and 229 for the time.
 					int tempnum = (i*iSubStageNum*iRankingMaxNum*2) + (j*iRankingMaxNum*2) + (k*2);
 					if(tempnum > temp.Length -1 ){
 						return;

@@ -424,7 +424,8 @@ public  class SelectStageScript : MonoBehaviour {
         iClickStag_Main = iMainStage;
         iClickStag_Sub = iSubStage;
         
-        GlobalGameData.instance.StartStage(iMainStage, iSubStage);
+        // The stage info popup reads the clicked level back; its Play button starts the stage.
+        Application.LoadLevelAdditive("StageInfo");
     }
 
     //옵션창 비활성

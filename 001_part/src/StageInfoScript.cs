@@ -122,8 +122,8 @@ public class StageInfoScript : MonoBehaviour {
         LevelClearData.ClearTimeData info;
         
         // Indexes records by main and sub stage with slots 0 to 2; SelectStage passes a 1-based
-        // sub stage, while the select screen reads level n at index n-1.
-        info = GlobalGameData.instance.m_ClearData.ClearData[iSelectedStageMain][iSelectedStageSub][0];
+        // sub stage, so level n is read at index n-1, as the select screen reads it.
+        info = GlobalGameData.instance.m_ClearData.ClearData[iSelectedStageMain][iSelectedStageSub - 1][0];
         GUILayout.FlexibleSpace();
         // Zero means no record and is shown as a dash; "#.00" prints 2 decimals, e.g. 12.5 as
         // 12.50.
@@ -133,7 +133,7 @@ public class StageInfoScript : MonoBehaviour {
             GUILayout.Label(" < 1 > :   - ");
         GUILayout.FlexibleSpace();
             
-        info = GlobalGameData.instance.m_ClearData.ClearData[iSelectedStageMain][iSelectedStageSub][1];
+        info = GlobalGameData.instance.m_ClearData.ClearData[iSelectedStageMain][iSelectedStageSub - 1][1];
         GUILayout.FlexibleSpace();
         if (info.TotalScore != 0)
             GUILayout.Label(" < 2 > : " + info.TotalScore.ToString("#.00"));
@@ -141,7 +141,7 @@ public class StageInfoScript : MonoBehaviour {
             GUILayout.Label(" < 2 > :   - ");
         GUILayout.FlexibleSpace();
         
-        info = GlobalGameData.instance.m_ClearData.ClearData[iSelectedStageMain][iSelectedStageSub][2];
+        info = GlobalGameData.instance.m_ClearData.ClearData[iSelectedStageMain][iSelectedStageSub - 1][2];
         GUILayout.FlexibleSpace();
         if (info.TotalScore != 0)
             GUILayout.Label(" < 3 > :" + info.TotalScore.ToString("#.00"));
