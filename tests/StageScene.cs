@@ -20,6 +20,7 @@ public class StageScene : SceneTest
 		cam.tag = "MainCamera";
 		cam.transform.position = new Vector3(0, 0, -10);
 		global = Global();
+		global.StartStage(0, iSub);
 
 		timer = Add<TimerScript>("Timer");
 		timer.MySkin = Skin("TimerFontBack", "TimerFontFront");

@@ -254,6 +254,7 @@ public class GameMainScript : MonoBehaviour {
 	public void SetBallSpeedRate(float fSpeedRate, float SlowTime)
 	{
 		fSlowItemTime = SlowTime;
+		Time.timeScale = fSpeedRate;
 	}
 	
 	/// <summary>
