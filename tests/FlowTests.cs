@@ -140,11 +140,13 @@ public class FlowTests : SceneTest
 		Assert.Equal(2, Count("Button", ""));
 		Assert.Equal(1, Count("Box", "SelectStage_ClearMark"));
 
+		OptionScene();
 		Click("OptionBtn");
 		Assert.Equal("OptionWindow", Host.Levels.Last());
 		ClickLevel(0, 1);
 		Assert.Equal("OptionWindow", Host.Levels.Last());
-		s.HidedOptionWindow();
+		Input.keysUp.Add(KeyCode.Escape);
+		Frames(1);
 		ClickLevel(0, 1);
 		Assert.Equal("StageInfo", Host.Levels.Last());
 		Assert.Equal(14, s.iClickStag_Sub);
@@ -193,12 +195,7 @@ public class FlowTests : SceneTest
 	{
 		PlayerPrefs.SetInt("Controller", 1);
 		TitleMainScript t = Title();
-		Host.Scenes["OptionWindow"] = () =>
-		{
-			OptionWindow o = Add<OptionWindow>("OptionWindow");
-			o.mySkin = Skin("popupCommonBG", "OptionDLGBg", "OptionBtn_Joystic", "OptionBtn_Gyro", "OptionBtn_Mute", "OptionBtn_Sound", "OptionBtn_Back");
-			o.SoundClick = o.gameObject.AddComponent<AudioSource>();
-		};
+		OptionScene();
 		Frames(2);
 		Click("OptionBtn");
 		Frames(1);

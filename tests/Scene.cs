@@ -61,8 +61,19 @@ public class SceneTest
 	public static void Touch(GameObject a, GameObject b)
 	{
 		Collider ca = a.GetComponent<Collider>(), cb = b.GetComponent<Collider>();
-		b.SendMessage("OnTriggerEnter", ca);
 		a.SendMessage("OnTriggerEnter", cb);
+		b.SendMessage("OnTriggerEnter", ca);
+	}
+
+	/// <summary>The "OptionWindow" popup, as its scene holds it.</summary>
+	public static void OptionScene()
+	{
+		Host.Scenes["OptionWindow"] = () =>
+		{
+			OptionWindow o = Add<OptionWindow>("OptionWindow");
+			o.mySkin = Skin("popupCommonBG", "OptionDLGBg", "OptionBtn_Joystic", "OptionBtn_Gyro", "OptionBtn_Mute", "OptionBtn_Sound", "OptionBtn_Back");
+			o.SoundClick = o.gameObject.AddComponent<AudioSource>();
+		};
 	}
 
 	public static GlobalGameData Global()

@@ -246,12 +246,18 @@ public class StageTests : StageScene
 	public void OptionButtonPausesUntilReplayAndEscapeLeaves()
 	{
 		Build();
+		OptionScene();
 		Frames(1);
 		Click("OptionBtn");
 		Assert.Equal("OptionWindow", Host.Levels.Last());
 		Assert.Equal(0, Time.timeScale);
-		main.ReplayGame();
+		Frames(1);
+		Click("OptionBtn_Gyro");
+		Input.keysUp.Add(KeyCode.Escape);
+		Frames(1);
 		Assert.Equal(1, Time.timeScale);
+		Assert.False(main.MoveJoystick.gameObject.active);
+		Assert.NotEqual("Title_Start", Host.Levels.Last());
 		Input.keysUp.Add(KeyCode.Escape);
 		Frames(1);
 		Assert.Equal("Title_Start", Host.Levels.Last());
@@ -323,7 +329,7 @@ public class StageTests : StageScene
 
 		Frames(60, 1);
 		Assert.True(player.IsDie());
-		Assert.Single(GameObject.Find("DeadParticle(Clone)") ? new[] { 1 } : new int[0]);
+		Assert.Single(GameObject.FindGameObjectsWithTag("Untagged"), g => g.name == "DeadParticle(Clone)");
 		Assert.Null(player.GetComponent<SphereCollider>());
 	}
 

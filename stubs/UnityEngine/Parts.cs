@@ -59,6 +59,8 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public Material material = new Material();
+		/// <summary>As in Unity, each copy gets its own material instance.</summary>
+		internal override void OnCloned() { material = new Material { color = material.color, mainTexture = material.mainTexture }; }
 	}
 
 	public class AnimationClip : Object
