@@ -12,7 +12,7 @@ public class FacebookScript : MonoBehaviour
 
 	public static void PostWall_Ranking_Score(int iMainStage, int iSubStage, int iRanking, int iScore)
 	{
-		lastPost = "Stage " + iMainStage + "-" + iSubStage + " cleared with " + iScore + " points, rank " + (iRanking + 1) + ".";
+		lastPost = "Stage " + iMainStage + "-" + iSubStage + " cleared with " + iScore + " points (ranking " + iRanking + ")";
 		Debug.Log("Facebook post: " + lastPost);
 	}
 }
