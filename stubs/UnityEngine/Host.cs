@@ -65,9 +65,9 @@ namespace UnityEngine
 		{
 			Time.deltaTime = seconds * Time.timeScale;
 			Time.frameCount++;
-			Func<List<MonoBehaviour>> Running = () => Live().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b && b.enabled && b.gameObject.activeInHierarchy).ToList();
+			Func<List<MonoBehaviour>> Running = () => Live().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b && b.enabled).ToList();
 			List<MonoBehaviour> all = Running();
-			foreach (MonoBehaviour b in all.Where(b => !b.bStarted))
+			foreach (MonoBehaviour b in all)
 				if (b && !b.bStarted) { b.bStarted = true; Send(b, "Start"); }
 			foreach (MonoBehaviour b in all)
 				if (b && b.bStarted && b.enabled && b.gameObject.activeInHierarchy) Send(b, "Update");
