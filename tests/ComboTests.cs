@@ -8,7 +8,10 @@ public class ComboTests : StageScene
 	{
 		Build();
 		Frames(2);
-		Touch(Fire(), Balls()[0].gameObject);
+		// A bounce before the first hit: the copy that the split makes starts fresh all the same.
+		BallScript ball = Balls()[0];
+		ball.gameObject.SendMessage("OnCollisionEnter", new Collision(Obj("bWall"), ball.transform.position));
+		Touch(Fire(), ball.gameObject);
 		Assert.Equal(2, Balls().Length);
 		Assert.Equal(100, combo.GetHitComboScore());
 

@@ -12,7 +12,7 @@ public class FlowTests : SceneTest
 	{
 		PlayerPrefs.SetInt("Sound", 0);
 		GameObject logo = Obj("Logo", typeof(LogoScript));
-		Clips(logo, 1f, "logo").Play();
+		Default(logo, 1f, "logo");
 		Frames(2);
 		Assert.Equal(new[] { "Title" }, Host.Levels);
 		Assert.Equal(0, AudioListener.volume);
@@ -27,7 +27,7 @@ public class FlowTests : SceneTest
 		TitleMainScript t = Add<TitleMainScript>("TitleMain");
 		t.TitleSkin = Skin("CopyRight", "TitleStartBtn", "OptionBtn");
 		t.Title_Appear_Ani = Obj("TitleAppear").transform;
-		Clips(t.Title_Appear_Ani.gameObject, 1f, "intro").Play();
+		Default(t.Title_Appear_Ani.gameObject, 1f, "intro");
 		t.Start_Btn_Ani = Obj("StartBtnAni");
 		t.SoundClick = t.gameObject.AddComponent<AudioSource>();
 		t.FacebookBtnTex = Tex("facebook");
@@ -212,6 +212,26 @@ public class FlowTests : SceneTest
 		Assert.False(t.bOptionWindow);
 		Assert.Equal(0, PlayerPrefs.GetInt("Controller", 9));
 		Assert.Equal(0, PlayerPrefs.GetInt("Sound", 9));
+	}
+
+	[Fact]
+	public void OptionsStoreThePrefsWhenTheScreenUnderThemLeaves()
+	{
+		PlayerPrefs.SetInt("Sound", 0);
+		Global();
+		TitleStart();
+		SelectStage();
+		OptionScene();
+		Frames(1);
+		Click("OptionBtn");
+		Frames(1);
+		Click("OptionBtn_Sound");
+		Assert.Equal(1, AudioListener.volume);
+		Input.keysUp.Add(KeyCode.Escape);
+		Frames(1);
+		Assert.Equal("Title", Host.Levels.Last());
+		Assert.False(GameObject.Find("OptionWindow"));
+		Assert.Equal(1, PlayerPrefs.GetInt("Sound", 9));
 	}
 
 	[Fact]

@@ -39,6 +39,14 @@ public class SceneTest
 		return a;
 	}
 
+	/// <summary>The default clip, which the object plays by itself when it first runs.</summary>
+	public static Animation Default(GameObject go, float length, string name)
+	{
+		Animation a = Clips(go, length, name);
+		a.clip = new AnimationClip { name = name, length = length };
+		return a;
+	}
+
 	public static GameObject Prefab(string name, params Type[] types) { return Host.Prefab(Obj(name, types)); }
 
 	public static void Frames(int n, float seconds = 0.1f) { for (int i = 0; i < n; i++) Host.Frame(seconds); }

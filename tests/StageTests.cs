@@ -32,9 +32,10 @@ public class StageTests : StageScene
 		Frames(2);
 		Assert.True(player.MoveController.position.x > x);
 		Assert.Equal(player.MoveController.position.x, player.transform.position.x);
+		main.MoveJoystick.position = new Vector2(0, 0);
 		main.FireBtn.bFingerDown = true;
 		Frames(2);
-		Assert.Single(Columns());
+		Assert.Equal(player.transform.position.x, Assert.Single(Columns()).transform.position.x, 3);
 	}
 
 	[Fact]
@@ -281,10 +282,13 @@ public class StageTests : StageScene
 		Assert.True(Balls()[0].GetComponent<ConstantForce>().force.y < 0);
 		Assert.Equal(10000, main.ReverseEffect.position.x);
 
+		player.GetShieldItem();
+		Input.axes["Horizontal"] = 1;
+		Frames(2);
+		Assert.Equal(player.transform.position.x, GameObject.Find("Shield(Clone)").transform.position.x, 3);
 		float fRemain = timer.RemainTime();
 		timer.AddTime(10);
 		Assert.Equal(fRemain + 10, timer.RemainTime());
-		player.GetShieldItem();
 		Touch(Balls()[0].gameObject, player.gameObject);
 		Assert.Equal(fRemain + 10, timer.RemainTime());
 

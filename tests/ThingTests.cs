@@ -168,8 +168,15 @@ public class ThingTests : StageScene
 		GameObject child = Obj("Child");
 		child.transform.parent = pole.transform;
 		Clips(child, 0.5f, "W_post_disappear2");
-		GameObject burst = Obj("Burst", typeof(AutoDestructAnimation));
-		Clips(burst, 0.5f, "burst").Play();
+		Build();
+		GameObject divide = Balls()[0].DivideEffect[0].gameObject;
+		divide.AddComponent<AutoDestructAnimation>();
+		Default(divide, 0.5f, "burst");
+		Frames(3);
+		Balls()[0].Attacked();
+		Frames(1);
+		GameObject burst = GameObject.Find("DivideEffect0(Clone)");
+		Assert.True(burst.animation.IsPlaying("burst"));
 		Frames(10);
 		Assert.True(pole);
 		Assert.False(burst);

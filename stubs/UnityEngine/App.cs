@@ -7,8 +7,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, Android, IPhonePlayer }
-	public enum KeyCode { None, Escape }
+	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
+	public enum KeyCode { Escape }
 
 	public class AsyncOperation
 	{
@@ -25,7 +25,6 @@ namespace UnityEngine
 	/// host registered for it in Host.Scenes.</summary>
 	public static class Application
 	{
-		public static string loadedLevelName = "";
 		public static string dataPath = AppContext.BaseDirectory;
 		public static string persistentDataPath = AppContext.BaseDirectory;
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
@@ -37,7 +36,6 @@ namespace UnityEngine
 		}
 		public static void LoadLevelAdditive(string name)
 		{
-			loadedLevelName = name;
 			Host.Levels.Add(name);
 			Action scene;
 			if (Host.Scenes.TryGetValue(name, out scene)) scene();

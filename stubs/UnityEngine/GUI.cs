@@ -40,7 +40,6 @@ namespace UnityEngine
 	{
 		public string kind, text, style;
 		public Rect rect;
-		public override string ToString() { return kind + " " + rect + " '" + text + "' " + style; }
 	}
 
 	public static class GUI

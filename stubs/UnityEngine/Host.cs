@@ -40,7 +40,7 @@ namespace UnityEngine
 		/// <summary>Calls the named message on a behaviour by reflection, as Unity does.</summary>
 		internal static void Send(Behaviour b, string method, object arg = null)
 		{
-			if (b == null) return;
+			if (ReferenceEquals(b, null)) return;
 			for (Type t = b.GetType(); t != null && t != typeof(Behaviour); t = t.BaseType)
 			{
 				MethodInfo m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
@@ -67,6 +67,7 @@ namespace UnityEngine
 			Time.frameCount++;
 			Func<List<MonoBehaviour>> Running = () => Live().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b && b.enabled).ToList();
 			List<MonoBehaviour> all = Running();
+			foreach (Animation a in Live().SelectMany(g => g.components.OfType<Animation>()).ToList()) a.FirstRun();
 			foreach (MonoBehaviour b in all)
 				if (b && !b.bStarted) { b.bStarted = true; Send(b, "Start"); }
 			foreach (MonoBehaviour b in all)
@@ -104,7 +105,6 @@ namespace UnityEngine
 			Screen.width = 800;
 			Screen.height = 480;
 			AudioListener.volume = 1;
-			Application.loadedLevelName = "";
 		}
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): objects, the scene, components and messages.
-// Plain and in memory; no rendering and no physics simulation. See shared/ENGINE.md.
+// Plain and in memory; no rendering and no physics simulation.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -88,7 +88,7 @@ namespace UnityEngine
 				Host.Send(obj as Behaviour, "OnDestroy");
 				return;
 			}
-			List<GameObject> tree = ((GameObject)obj).Tree().ToList();
+			List<GameObject> tree = ((GameObject)obj).Tree().Where(g => !g.destroyed).ToList();
 			foreach (GameObject go in tree)
 			{
 				go.destroyed = true;
@@ -201,6 +201,8 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool bStarted;
+		/// <summary>A copy is a new object: it gets Start before its first Update.</summary>
+		internal override void OnCloned() { bStarted = false; }
 
 		public static void print(object message) { Debug.Log(message); }
 
@@ -215,18 +217,34 @@ namespace UnityEngine
 	{
 		internal readonly List<Transform> children = new List<Transform>();
 		Transform pParent;
-		public Vector3 position;
-		public Quaternion rotation = Quaternion.identity;
+		// Kept relative to the parent, so a child moves and turns with it.
+		Vector3 vLocalPosition;
+		Quaternion qLocalRotation = Quaternion.identity;
 		public Vector3 localScale = new Vector3(1, 1, 1);
 
+		public Vector3 position
+		{
+			get { return pParent != null ? pParent.position + pParent.rotation * vLocalPosition : vLocalPosition; }
+			set { vLocalPosition = pParent != null ? pParent.rotation.inverse * (value - pParent.position) : value; }
+		}
+		public Quaternion rotation
+		{
+			get { return pParent != null ? pParent.rotation * qLocalRotation : qLocalRotation; }
+			set { qLocalRotation = pParent != null ? pParent.rotation.inverse * value : value; }
+		}
+		/// <summary>As in Unity, the child keeps its place in the world when its parent is set.</summary>
 		public Transform parent
 		{
 			get { return pParent; }
 			set
 			{
+				Vector3 vPos = position;
+				Quaternion qRot = rotation;
 				if (pParent != null) pParent.children.Remove(this);
 				pParent = value;
 				if (value != null) value.children.Add(this);
+				position = vPos;
+				rotation = qRot;
 			}
 		}
 		public Vector3 up { get { return rotation * Vector3.up; } }

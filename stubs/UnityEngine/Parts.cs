@@ -77,13 +77,18 @@ namespace UnityEngine
 		internal bool bPlaying;
 	}
 
-	public enum AnimationPlayMode { Stop = 0, Queue = 1, Mix = 2 }
+	public enum AnimationPlayMode { Stop = 0, Queue = 1 }
 
 	/// <summary>The host adds the clips; a playing clip stops by itself once its length has run.</summary>
 	public class Animation : Behaviour
 	{
 		List<AnimationState> states = new List<AnimationState>();
 		List<string> queued = new List<string>();
+		internal bool bRun;
+		/// <summary>The default clip, set by the host as the inspector would; it plays by itself when
+		/// its object first runs, if playAutomatically.</summary>
+		public AnimationClip clip;
+		public bool playAutomatically = true;
 
 		public void AddClip(AnimationClip clip, string newName) { states.Add(new AnimationState { name = newName, length = clip.length }); }
 		public AnimationState this[string name] { get { return states.FirstOrDefault(s => s.name == name); } }
@@ -127,10 +132,17 @@ namespace UnityEngine
 			}
 		}
 
+		internal void FirstRun()
+		{
+			if (!bRun && playAutomatically && clip) Play(clip.name);
+			bRun = true;
+		}
+
 		internal override void OnCloned()
 		{
 			states = states.Select(s => new AnimationState { name = s.name, length = s.length, speed = s.speed }).ToList();
 			queued = new List<string>();
+			bRun = false;
 		}
 	}
 
