@@ -31,4 +31,29 @@ public class ComboTests : StageScene
 		Assert.Equal(200, combo.GetAirComboScore());
 		Assert.Equal(500 + (int)timer.RemainTime(), combo.GetTotalPlayScore());
 	}
+
+	[Fact]
+	public void AirComboOfThreeHitsOnOneBallMultipliesEachStep()
+	{
+		Build();
+		Frames(2);
+		BallScript ball = Balls()[0];
+		for (int i = 0; i < 3; i++) Touch(Fire(), ball.gameObject);
+		Assert.False(ball);
+		Assert.Equal(100, combo.GetHitComboScore());
+		// Step 1's 200 times 1, then step 2's 400 times 2.
+		Assert.Equal(200 + 800, combo.GetAirComboScore());
+	}
+
+	[Fact]
+	public void RankFollowsTheShareOfTimeLeft()
+	{
+		Build(fGameTime: 60);
+		Host.Frame(0);
+		Assert.Equal(0, combo.GetPlayRanking());
+		Host.Frame(25);
+		Assert.Equal(2, combo.GetPlayRanking());
+		Host.Frame(30);
+		Assert.Equal(5, combo.GetPlayRanking());
+	}
 }

@@ -383,7 +383,8 @@ public class StageTests : StageScene
 			result.RankingMark = Enumerable.Range(0, 4).Select(i => Tex("rank" + i)).ToArray();
 			result.FbIcon = Tex("fb");
 		};
-		Build(iSub, fGameTime: bWin ? 60 : 1);
+		// A win: the last ball goes out on the fourth frame, with 59.03 s left, just after a whole second.
+		Build(iSub, fGameTime: bWin ? 59.43f : 1);
 		Host.Scenes["Loading"] = () => Obj("Loading", typeof(LoadingScript));
 		Frames(3);
 		if (bWin)
@@ -405,7 +406,7 @@ public class StageTests : StageScene
 		int iTotal = combo.GetTotalPlayScore();
 		Assert.True(Texts("400") && !Texts("0"));
 		Frames(30);
-		Assert.True(Texts("0") && Texts(iTotal.ToString()));
+		Assert.True(Texts("0") && Texts("59") && Texts(iTotal.ToString()));
 		Assert.StartsWith("1. " + iTotal, Shown("BstNewRcdTxt").text);
 		Assert.Equal(2, Host.Display.Count(d => d.text == "rank0"));
 		Click(591, 124);

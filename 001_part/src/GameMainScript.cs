@@ -172,6 +172,8 @@ public class GameMainScript : MonoBehaviour {
 			bWin = true;
 			
 			//게임 클리어 기록 
+			// The timer stops with the record, so the result window shows the time it holds.
+			GameTime.bTimeStop = true;
 			WriteTimeRecord();
 		}
 		
