@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -112,12 +113,14 @@ public class FlowTests : SceneTest
 		return s;
 	}
 
-	// Level n of the page at row i, column j: its button's top left on the 800x480 screen.
-	static void ClickLevel(int i, int j) { Click(185 + j * 461f / 4 + 1, 115 + i * 290f / 3 + 1); }
+	// Level n of the page at row i, column j: its button's top left in 800x480 layout units.
+	static void ClickLevel(int i, int j) { Click((185 + j * 461f / 4 + 1) * Screen.width / 800, (115 + i * 290f / 3 + 1) * Screen.height / 480); }
 
 	[Fact]
 	public void SelectStageUnlocksPagesAndOpensInfoForOpenLevels()
 	{
+		Screen.width = 1600;
+		Screen.height = 960;
 		Global();
 		Frames(1);
 		GlobalGameData.instance.RecordStageClearTime(0, 1, 500, 10);
@@ -141,6 +144,8 @@ public class FlowTests : SceneTest
 		Assert.Equal(1, Count("Box", "SelectStage_ClearMark"));
 
 		OptionScene();
+		Rect r = Shown("OptionBtn").rect;
+		Assert.Equal(new[] { 1600f, 960f }, new[] { r.x + r.width, r.y + r.height });
 		Click("OptionBtn");
 		Assert.Equal("OptionWindow", Host.Levels.Last());
 		ClickLevel(0, 1);
@@ -239,8 +244,10 @@ public class FlowTests : SceneTest
 	{
 		GlobalGameData g = Global();
 		Frames(1);
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("") { NumberFormat = { NumberDecimalSeparator = "," } };
 		Assert.Equal(0, g.RecordStageClearTime(0, 36, 300, 20));
-		Assert.Equal(0, g.RecordStageClearTime(0, 36, 500, 30));
+		Assert.Equal(0, g.RecordStageClearTime(0, 36, 500, 30.5f));
 		Assert.Equal(2, g.RecordStageClearTime(0, 36, 100, 5));
 		Assert.Equal(-1, g.RecordStageClearTime(0, 36, 50, 5));
 		Assert.Equal(-1, g.RecordStageClearTime(2, 1, 900, 5));
@@ -250,7 +257,8 @@ public class FlowTests : SceneTest
 		Frames(1);
 		LevelClearData.ClearTimeData[] top = GlobalGameData.instance.m_ClearData.ClearData[0][35];
 		Assert.Equal(new[] { 500, 300, 100 }, top.Select(r => r.TotalScore));
-		Assert.Equal(30f, top[0].RemainTime);
+		Assert.Equal(30.5f, top[0].RemainTime);
+		CultureInfo.CurrentCulture = culture;
 
 		PlayerPrefs.SetString("FireMonData", "1,2,3");
 		Object.Destroy(GlobalGameData.instance.gameObject);

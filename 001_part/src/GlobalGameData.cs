@@ -172,7 +172,7 @@ public class GlobalGameData : MonoBehaviour {
 						return;
 					}
 					if(temp[tempnum+1].GetType() == typeof(string))
-						m_ClearData.ClearData[i][j][k].RemainTime = (float)System.Convert.ToDouble(temp[tempnum+1]);
+						m_ClearData.ClearData[i][j][k].RemainTime = (float)System.Convert.ToDouble(temp[tempnum+1], System.Globalization.CultureInfo.InvariantCulture);
 				}
 			}
 		}
@@ -189,7 +189,7 @@ public class GlobalGameData : MonoBehaviour {
 				{
 					strScores += m_ClearData.ClearData[i][j][k].TotalScore;
 					strScores += ",";
-					strScores += m_ClearData.ClearData[i][j][k].RemainTime;
+					strScores += m_ClearData.ClearData[i][j][k].RemainTime.ToString(System.Globalization.CultureInfo.InvariantCulture);
 					// A comma goes between values but none after the last one, so Split gives an
 					// even count when loading.
 					if(i != iMainStageNum-1 || j != iSubStageNum-1 || k != iRankingMaxNum-1) strScores += ",";

@@ -17,7 +17,7 @@ public class LadderScript : MonoBehaviour {
 
 	void OnTriggerStay(Collider col) {
 		col.rigidbody.isKinematic = true;
-		col.gameObject.transform.Translate(transform.up * UpSpeed * Time.deltaTime) ;
+		col.gameObject.transform.Translate(transform.up * UpSpeed * Time.deltaTime, Space.World) ;
 	}
 
 	void OnTriggerExit(Collider col) {

@@ -131,7 +131,7 @@ public class LifeGageScript : MonoBehaviour {
 			UILife.setSize((int)fWidth,(int)fHeight);
 			// Life sprites stack downward, 5 pixels apart.
 			UILife.pixelsFromTopLeft(10,43 + i * 5);
-			UILifeGage.disabled = true;
+			UILife.disabled = true;
 			
 			Life.Add(UILife);
 		}
@@ -153,7 +153,7 @@ public class LifeGageScript : MonoBehaviour {
 		float fHeight = UILifeGageOver.height * fScale_Y;
 		UILifeGageOver.setSize((int)fWidth,(int)fHeight);
 		UILifeGageOver.pixelsFromTopLeft(5,11);
-		UILifeGage.disabled = true;
+		UILifeGageOver.disabled = true;
 	}
 	void CreateUI_LifeGageUp()
 	{
@@ -162,7 +162,7 @@ public class LifeGageScript : MonoBehaviour {
 		float fHeight = UILifeGageUp.height * fScale_Y;
 		UILifeGageUp.setSize((int)fWidth,(int)fHeight);
 		UILifeGageUp.pixelsFromTopLeft(5,11);		
-		UILifeGage.disabled = true;
+		UILifeGageUp.disabled = true;
 	}
 	void UpdateS()
 	{

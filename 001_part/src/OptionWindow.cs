@@ -232,7 +232,7 @@ public class OptionWindow : MonoBehaviour
 		GUI.matrix = Matrix4x4.TRS (Vector3.zero, Quaternion.identity, new Vector3 (Screen.width / 800.0f, Screen.height / 480.0f, 1));
 		GUI.depth = -1;
 		GUI.skin = mySkin;
-		GUI.Box(new Rect(0,0,Screen.width,Screen.height), string.Empty, "popupCommonBG");
+		GUI.Box(new Rect(0,0,800,480), string.Empty, "popupCommonBG");
 		
 		Texture2D BGimage;
 		GUIStyle style = mySkin.FindStyle("OptionDLGBg");

@@ -485,9 +485,10 @@ public class PlayerScript : MonoBehaviour {
 
     public void GetShieldItem()
     {
+        // Collecting again while shielded replaces the effect object, so only one is shown.
+        if (bHaveShield) Destroy(Shield);
         bHaveShield = true;
-        // Parented so the effect follows the player; collecting again while shielded makes another
-        // effect object.
+        // Parented so the effect follows the player.
         Shield = Instantiate(ShieldEffect, transform.position, Quaternion.identity) as GameObject;
         Shield.transform.parent = transform;
         

@@ -368,7 +368,7 @@ public class ResultWindowScript : MonoBehaviour
 		
 		GUI.skin = mySkin;
 		
-		GUI.Box(new Rect(0,0,(float)Screen.width,(float)Screen.height), string.Empty, "popupCommonBG");
+		GUI.Box(new Rect(0,0,800,480), string.Empty, "popupCommonBG");
 		
 		Texture2D tempTxture = null;
 		GUIStyle ResultWindow = mySkin.FindStyle("ResultWindowBG");		

@@ -76,8 +76,8 @@ public  class SelectStageScript : MonoBehaviour {
 
         LevelInfoWindowRect = new Rect(fStageInfo_X, fStageInfo_Y, fStageInfo_W, fStageInfo_H);
 
-        fOptionBtnPosX = Screen.width - fOptionBtnWidth;
-        fOptionBtnPosY = Screen.height - fOptionBtnHeight;
+        fOptionBtnPosX = 800f - fOptionBtnWidth;
+        fOptionBtnPosY = 480f - fOptionBtnHeight;
         
         // Scale factors relative to an 800x480 layout; on a 1600x960 screen both are 2.
         fScale_X = Screen.width / 800f;

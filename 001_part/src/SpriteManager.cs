@@ -13,6 +13,9 @@ public class SpriteManager : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
+        // Edit mode makes no sprite; the editor would save each copy into the scene.
+        if (!Application.isPlaying) return;
+
         // Only one sprite instance is made; later changes swap its texture instead of spawning new
         // ones.
         sprite = Instantiate(_Sprite[iCurrentPlaySprite]) as SpriteScript;

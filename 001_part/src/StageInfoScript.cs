@@ -53,7 +53,7 @@ public class StageInfoScript : MonoBehaviour {
         GUI.skin = StageInfoSkin;
 
         // Full-screen backdrop drawn first so everything behind the popup is covered.
-        GUI.Box(new Rect(0,0,Screen.width,Screen.height),string.Empty, "popupCommonBG");
+        GUI.Box(new Rect(0,0,800,480),string.Empty, "popupCommonBG");
         
         //스테이지 정보창 
         GUIStyle style = StageInfoSkin.FindStyle("StageInfoBG");                

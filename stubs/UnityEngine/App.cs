@@ -28,6 +28,8 @@ namespace UnityEngine
 		public static string dataPath = AppContext.BaseDirectory;
 		public static string persistentDataPath = AppContext.BaseDirectory;
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
+		/// <summary>There is no editor here: scripts always run in play mode.</summary>
+		public static bool isPlaying { get { return true; } }
 
 		public static void LoadLevel(string name)
 		{

@@ -213,6 +213,8 @@ namespace UnityEngine
 		}
 	}
 
+	public enum Space { World, Self }
+
 	public class Transform : Component
 	{
 		internal readonly List<Transform> children = new List<Transform>();
@@ -251,7 +253,8 @@ namespace UnityEngine
 		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Translate(Vector3 translation) { position += rotation * translation; }
+		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
+		public void Translate(Vector3 translation, Space relativeTo) { position += relativeTo == Space.World ? translation : rotation * translation; }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 		public void Rotate(Vector3 eulerAngles) { rotation = rotation * Quaternion.Euler(eulerAngles); }
 	}
