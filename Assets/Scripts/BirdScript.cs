@@ -3,7 +3,7 @@ using UnityEngine;
 public class BirdScript : MonoBehaviour
 {
     private bool bDie = false;
-    private float bDieTime = 0.0f;
+    private float fDieTime = 0.0f;
     private GameMainScript gMain;
     private int iDir = 1;
 
@@ -18,9 +18,9 @@ public class BirdScript : MonoBehaviour
     {
         if (bDie)
         {
-            bDieTime += Time.deltaTime;
+            fDieTime += Time.deltaTime;
             // A dead bird stays about five seconds for the fall animation, then is removed.
-            if (bDieTime > 5)
+            if (fDieTime > 5)
             {
                 Destroy(gameObject);
             }

@@ -54,11 +54,11 @@ public class BowScript : MonoBehaviour
 		
 		// These exact aspects are compared with ==, so a screen close to but not exactly 4:3 or
 		// 3:2 gets the default icon position.
-		float fVMiniAspect = 1.3333334f;
-		float f169 = 1.5f;
-		if(Camera.mainCamera.aspect == fVMiniAspect)
+		float fAspect4_3 = 1.3333334f;
+		float fAspect3_2 = 1.5f;
+		if(Camera.mainCamera.aspect == fAspect4_3)
 			WeaponIconPos = new Vector3(10, 120, 0);
-		else if(Camera.mainCamera.aspect == f169)
+		else if(Camera.mainCamera.aspect == fAspect3_2)
 			WeaponIconPos = new Vector3(10, 105, 0);
 		else
 			WeaponIconPos = new Vector3(10, 80, 0);
@@ -91,8 +91,8 @@ public class BowScript : MonoBehaviour
         // GUI is laid out on an 800x480 grid and scaled to the real screen.
         GUI.matrix = Matrix4x4.TRS (new Vector3 (0, 0, 0), Quaternion.identity, new Vector3 (Screen.width / 800.0f, Screen.height / 480.0f, 1.0f));        
 		
-		Texture2D weaponIndex = WeaponIcons[(int)ArrowFireType];
-        GUI.DrawTexture(new Rect(WeaponIconPos.x, WeaponIconPos.y, weaponIndex.width, weaponIndex.height), weaponIndex);
+		Texture2D weaponIcon = WeaponIcons[(int)ArrowFireType];
+        GUI.DrawTexture(new Rect(WeaponIconPos.x, WeaponIconPos.y, weaponIcon.width, weaponIcon.height), weaponIcon);
 
         GUI.matrix = Matrix4x4.identity;
     }

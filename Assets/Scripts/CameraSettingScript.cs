@@ -11,8 +11,8 @@ public class CameraSettingScript : MonoBehaviour {
 	
 	private int	iCurrentCamera;
 	
-	private float Aspct_4b3;
-	private float Aspct_3b2;
+	private float fAspect4_3;
+	private float fAspect3_2;
 
 	// Use this for initialization
 	void Start ()
@@ -22,18 +22,18 @@ public class CameraSettingScript : MonoBehaviour {
         camera_43.gameObject.active = false;
         
 		iCurrentCamera = 0;
-		Aspct_4b3 = 4.0f/3;
-		Aspct_3b2 = 3.0f/2;
+		fAspect4_3 = 4.0f/3;
+		fAspect3_2 = 3.0f/2;
         
         float fCurrentAspect = (float)Screen.width / (float)Screen.height;
         // Exact float equality: only screens whose width/height divides to exactly 4/3 or 3/2 get
         // the matching camera.
-        if(fCurrentAspect == Aspct_4b3)
+        if(fCurrentAspect == fAspect4_3)
         {
             camera_43.gameObject.active = true;
 			iCurrentCamera = 1;
         }
-        else if(fCurrentAspect == Aspct_3b2)
+        else if(fCurrentAspect == fAspect3_2)
         {
             camera_32.gameObject.active = true;
 			iCurrentCamera = 2;
@@ -48,10 +48,10 @@ public class CameraSettingScript : MonoBehaviour {
 	/// Switches cameras again when the main camera's aspect changes; iCurrentCamera stops repeat
 	/// toggles.
 	/// </summary>
-	void UpdateAA()
+	void UpdateCameraByAspect()
 	{
 		print(Camera.mainCamera.aspect);
-		if(Camera.mainCamera.aspect == Aspct_4b3)
+		if(Camera.mainCamera.aspect == fAspect4_3)
 		{
 			if(iCurrentCamera != 1)
 			{
@@ -61,7 +61,7 @@ public class CameraSettingScript : MonoBehaviour {
 				iCurrentCamera = 1;
 			}
 		}
-		else if(Camera.mainCamera.aspect == Aspct_3b2)
+		else if(Camera.mainCamera.aspect == fAspect3_2)
 		{
 			if(iCurrentCamera != 2)
 			{

@@ -26,7 +26,7 @@ public class GameMainScript : MonoBehaviour {
 	
 	public int iMyRecordRanking;
 	
-	private GameObject other;
+	private GameObject PlayerObject;
 	private PlayerScript Player;
 	
 	public AudioSource[] audio_BGM;
@@ -62,8 +62,8 @@ public class GameMainScript : MonoBehaviour {
 		Time.timeScale = 1.0f;
 		bGameOver = false;
 		bWin = false;
-		other = GameObject.Find("Player"); 
-		Player = other.GetComponent<PlayerScript>();
+		PlayerObject = GameObject.Find("Player"); 
+		Player = PlayerObject.GetComponent<PlayerScript>();
 		
 		gComboSystem = GameObject.Find("ComboSystem").GetComponent<ComboSystemScript>();
 		
@@ -104,17 +104,17 @@ public class GameMainScript : MonoBehaviour {
 		
 		GlobalGameData.instance.OutGameBGMStop();
 		
-		GameObject[] Temp_Ball = GameObject.FindGameObjectsWithTag("Ball");
+		GameObject[] Balls = GameObject.FindGameObjectsWithTag("Ball");
 			
-		int iTemp = 0;
+		int iBallIndex = 0;
 		
 		// Indices follow the order FindGameObjectsWithTag returns, so they count from 0 but are
 		// not tied to scene layout.
-		foreach(GameObject ball in Temp_Ball)
+		foreach(GameObject ball in Balls)
 		{
 			BallScript _script = ball.GetComponent<BallScript>();
-			_script.BallIndex = iTemp;
-			iTemp++;
+			_script.BallIndex = iBallIndex;
+			iBallIndex++;
 		}
 		
 		ReverseEffectPos = new Vector3();
@@ -380,7 +380,7 @@ public class GameMainScript : MonoBehaviour {
 			
 			if(bMouseDrag == true && bPlayerMove == true)
 			{
-				Vector3 worldUI = Camera.mainCamera.WorldToScreenPoint(other.transform.position);
+				Vector3 worldUI = Camera.mainCamera.WorldToScreenPoint(PlayerObject.transform.position);
 				Vector3 mouseVec = Input.mousePosition;
 	
 				if(worldUI.x < mouseVec.x)
@@ -562,9 +562,9 @@ public class GameMainScript : MonoBehaviour {
 	/// </summary>
 	public void Boom_Balls()
 	{
-		GameObject[] Temp_Ball = GameObject.FindGameObjectsWithTag("Ball");
+		GameObject[] Balls = GameObject.FindGameObjectsWithTag("Ball");
 			
-		foreach(GameObject ball in Temp_Ball)
+		foreach(GameObject ball in Balls)
 		{
 			BallScript _script = ball.GetComponent<BallScript>();
 			if(_script.iCurrentPuntureStep < 3)

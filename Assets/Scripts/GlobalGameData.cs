@@ -146,12 +146,12 @@ public class GlobalGameData : MonoBehaviour {
 	/// </summary>
 	void LoadPlayerPrefsData()
 	{
-		string[] temp;
+		string[] aValues;
 		string strScores = PlayerPrefs.GetString("FireMonData");
-		temp = strScores.Split(',');
+		aValues = strScores.Split(',');
 		// An odd count means a broken pair, so nothing is loaded; an empty key gives one field and
 		// is rejected the same way.
-		if((temp.Length%2) != 0) return;
+		if((aValues.Length%2) != 0) return;
 		
 		for(int i=0; i<iMainStageNum; i++)
 		{
@@ -161,18 +161,18 @@ public class GlobalGameData : MonoBehaviour {
 				{
 					// With 36 sub stages and 3 ranks, main 1, sub 2, rank 0 gives 216 + 12 + 0 = 228
 					// for the score and 229 for the time.
-					int tempnum = (i*iSubStageNum*iRankingMaxNum*2) + (j*iRankingMaxNum*2) + (k*2);
-					if(tempnum > temp.Length -1 ){
+					int iValue = (i*iSubStageNum*iRankingMaxNum*2) + (j*iRankingMaxNum*2) + (k*2);
+					if(iValue > aValues.Length -1 ){
 						return;
 					}
-					if(temp[tempnum].GetType() == typeof(string))
-						m_ClearData.ClearData[i][j][k].TotalScore = System.Convert.ToInt32(temp[tempnum]);
+					if(aValues[iValue].GetType() == typeof(string))
+						m_ClearData.ClearData[i][j][k].TotalScore = System.Convert.ToInt32(aValues[iValue]);
 					
-					if(tempnum+1 > temp.Length -1 ){
+					if(iValue+1 > aValues.Length -1 ){
 						return;
 					}
-					if(temp[tempnum+1].GetType() == typeof(string))
-						m_ClearData.ClearData[i][j][k].RemainTime = (float)System.Convert.ToDouble(temp[tempnum+1], System.Globalization.CultureInfo.InvariantCulture);
+					if(aValues[iValue+1].GetType() == typeof(string))
+						m_ClearData.ClearData[i][j][k].RemainTime = (float)System.Convert.ToDouble(aValues[iValue+1], System.Globalization.CultureInfo.InvariantCulture);
 				}
 			}
 		}
@@ -321,9 +321,9 @@ public class GlobalGameData : MonoBehaviour {
 		XmlTextReader dataReader = new XmlTextReader(memoryStream);
 		dataReader.XmlResolver = null;
 		
-		wwwLoadData AAData = xs.Deserialize(dataReader) as wwwLoadData;
+		wwwLoadData loadData = xs.Deserialize(dataReader) as wwwLoadData;
 		
-		print(AAData.Data[0].name + AAData.Data[0].score + AAData.Data[0].date);
+		print(loadData.Data[0].name + loadData.Data[0].score + loadData.Data[0].date);
 	}
 	
 	public class wwwLoadData {

@@ -87,10 +87,10 @@ public class LifeGageScript : MonoBehaviour {
 	/// </summary>
 	void SettingUIPos()
 	{
-		float fScale_16_9 = 4f/3f;
+		float fScale_4_3 = 4f/3f;
 		float fScale_3_2 = 3f/2f;
 
-		if(Camera.mainCamera.aspect == fScale_16_9)
+		if(Camera.mainCamera.aspect == fScale_4_3)
 		{
 			LifeGagePos = new Vector2(12,60);
 			LifeGageBGPos = new Vector2(10,48);

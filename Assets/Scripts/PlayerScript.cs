@@ -44,10 +44,9 @@ public class PlayerScript : MonoBehaviour {
     private float fCurrentStiffTime;
     private float currentInvincibleTime;
     /// <summary>
-    /// Despite the b prefix this is a duration in seconds, copied into currentInvincibleTime on a
-    /// hit or shield break.
+    /// Seconds of invincibility, copied into currentInvincibleTime on a hit or shield break.
     /// </summary>
-    private float bInvincibleTime = 2.0f;
+    private float fInvincibleTime = 2.0f;
     private bool bInvincible = false;
     private float fBlinkTime;
     private bool bInvicibleBlink = true;
@@ -249,7 +248,7 @@ public class PlayerScript : MonoBehaviour {
             {
                 bHaveShield = false;
               
-                currentInvincibleTime = bInvincibleTime;
+                currentInvincibleTime = fInvincibleTime;
                 bInvincible = true;
                 Shield.animation.Play("Shield_disappear", AnimationPlayMode.Stop);
                 return;
@@ -263,7 +262,7 @@ public class PlayerScript : MonoBehaviour {
                 fCurrentStiffTime = fBallStiffTime;
                 bStiff = true;
 
-                currentInvincibleTime = bInvincibleTime;
+                currentInvincibleTime = fInvincibleTime;
                 bInvincible = true;
                 AudioSource.PlayClipAtPoint(audio_Die, Vector3.zero);
                 PlayAnimation(E_FiremanAni.E_Fireman_Attacked);

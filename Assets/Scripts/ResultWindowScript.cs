@@ -44,7 +44,7 @@ public class ResultWindowScript : MonoBehaviour
 	/// The win flag is stored as 0 or 1 so that it can index two-entry arrays directly: 0 selects
 	/// the lose entries and 1 selects the win entries.
 	/// </summary>
-	int bWin;
+	int iWin;
 	
 	public AudioSource[] LoseWinNewRecordSound;
 	public AudioSource SoundClick;
@@ -83,15 +83,15 @@ public class ResultWindowScript : MonoBehaviour
 		iMainStageNum = gCurrentStage.MainStageNum;
 		iSubStageNum = gCurrentStage.SubStageNum;
 		
-		// If there is no game main, the total score and bWin stay 0, so the lose sound at index 0
+		// If there is no game main, the total score and iWin stay 0, so the lose sound at index 0
 		// plays.
 		if(gMain)
 		{
 			iTotalScore = gMain.GetComboSystem().GetTotalPlayScore();
-			bWin = System.Convert.ToInt16(gMain.bWin);
+			iWin = System.Convert.ToInt16(gMain.bWin);
 		}
 		// LoseWinNewRecordSound needs at least two entries, with lose at 0 and win at 1.
-		LoseWinNewRecordSound[bWin].Play();
+		LoseWinNewRecordSound[iWin].Play();
 		
 		fScale_X = (float)Screen.width/800;
 		fScale_Y = (float)Screen.height/480;
@@ -115,7 +115,7 @@ public class ResultWindowScript : MonoBehaviour
 		
 		bRankingMarkView = bBestScoreView;
 		
-		if (bWin == 1 && bRankingMarkView) _UI_Ranking_Mark();
+		if (iWin == 1 && bRankingMarkView) _UI_Ranking_Mark();
 		
 		_UI_StageSelectBtn();
 		_UI_RetryBtn();
@@ -244,7 +244,7 @@ public class ResultWindowScript : MonoBehaviour
 				string strMyRecord = string.Empty;
 				// The player's own new record is coloured yellow and tagged "<New>", but only on a
 				// win.
-				if(iMyRecordRanking==i && bWin==1)
+				if(iMyRecordRanking==i && iWin==1)
 				{
 					RecordColor = Color.yellow;
 					strMyRecord = "<New>";
@@ -267,10 +267,9 @@ public class ResultWindowScript : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Although the name suggests a float, this is an int counter of ScoreView calls, used to
-	/// reveal the score labels one after another.
+	/// Counts ScoreView calls, used to reveal the score labels one after another.
 	/// </summary>
-	int fScoreViewFrame;
+	int iScoreViewFrame;
 	
 	void _UI_Stage_Scores()
 	{
@@ -315,7 +314,7 @@ public class ResultWindowScript : MonoBehaviour
 	
 	void _UI_Result_ImageText()
 	{
-		string filename = bWin == 1 ? "Popup_Result_text_levelcleared.png"  : "Popup_Result_text_failed.png";
+		string filename = iWin == 1 ? "Popup_Result_text_levelcleared.png"  : "Popup_Result_text_failed.png";
 		
 		UITexture Popup_Result_text = UITexture.create(filename, 0, 0);
 		int iWidth = (int)((float)Popup_Result_text.width * fScale_X);
@@ -383,16 +382,16 @@ public class ResultWindowScript : MonoBehaviour
 		ResultWindowRect = new Rect(fTimeRecordWindow_X,fTimeRecordWindow_Y,fTimeRecordWindow_W,fTimeRecordWindow_H);
 		GUI.Box(ResultWindowRect, string.Empty, ResultWindow);
 		
-		// The failed style comes first and the clear style second, so bWin picks the banner. The
+		// The failed style comes first and the clear style second, so iWin picks the banner. The
 		// banner's bottom edge sits at y=90.
 		GUIStyle[] ResultImage={mySkin.FindStyle("lbl_Failed"),mySkin.FindStyle("lbl_Clear")};
-		tempTxture = ResultImage[bWin].normal.background;
+		tempTxture = ResultImage[iWin].normal.background;
 		
 		float ImageW = tempTxture.width;
 		float ImageH = tempTxture.height;
 		float ImageX = 400 - ImageW*0.5f;
 		float ImageY = 90 - ImageH;
-		GUI.Box(new Rect(ImageX,ImageY,ImageW,ImageH),string.Empty,ResultImage[bWin]);
+		GUI.Box(new Rect(ImageX,ImageY,ImageW,ImageH),string.Empty,ResultImage[iWin]);
 		
 		GUIStyle lblStyleRecord = mySkin.FindStyle("lbl_Record");
 		GUI.Label(new Rect(320,160,192,30), iMainStageNum + " - " + iSubStageNum,lblStyleRecord);
@@ -401,7 +400,7 @@ public class ResultWindowScript : MonoBehaviour
 		if(bBestScoreView) BestScoreView();
 		
 		bRankingMarkView = bBestScoreView;
-		if(bWin==1 && bRankingMarkView) RankingMarkView();
+		if(iWin==1 && bRankingMarkView) RankingMarkView();
 		
 		
 		//BUTTON
@@ -425,7 +424,7 @@ public class ResultWindowScript : MonoBehaviour
 		
 		// The && short-circuits, so on a loss the next-stage button is neither drawn nor
 		// clickable.
-		if(bWin == 1 && GUI.Button(new Rect(658,323,88,88),string.Empty, NextStageBtn))
+		if(iWin == 1 && GUI.Button(new Rect(658,323,88,88),string.Empty, NextStageBtn))
 		{
 			SoundClick.Play();
 			if(gCurrentStage.isLastStage())
@@ -447,7 +446,7 @@ public class ResultWindowScript : MonoBehaviour
 			tmpfbTexture = FbIcon;            
 		}
 		
-		if(bWin==1)
+		if(iWin==1)
 		{
 			if (GUI.Button(new Rect(590, 123, 64, 64), tmpfbTexture))
 			{
@@ -466,7 +465,7 @@ public class ResultWindowScript : MonoBehaviour
 		// The labels appear 10 calls apart. The hit combo appears on call 1, the air combo on call
 		// 11, the time on call 21, the total on call 31, and both view flags are set from call 41
 		// on.
-		fScoreViewFrame++;
+		iScoreViewFrame++;
 		
 		GUIStyle lblStyleRecord = mySkin.FindStyle("lbl_Record");
 		
@@ -475,7 +474,7 @@ public class ResultWindowScript : MonoBehaviour
 		int iFrame=0;
 		int iInterval = 10;
 		
-		if(fScoreViewFrame>iFrame) 
+		if(iScoreViewFrame>iFrame) 
 		{
 			int iTemp = gMain.GetComboSystem().GetHitComboScore();
 			GUI.Label(new Rect(370,250,150,iLabelHight), iTemp.ToString(),lblStyleRecord);
@@ -483,7 +482,7 @@ public class ResultWindowScript : MonoBehaviour
 		iFrame+=iInterval;
 		
 		
-		if(fScoreViewFrame>iFrame) 
+		if(iScoreViewFrame>iFrame) 
 		{
 			int iTemp = gMain.GetComboSystem().GetAirComboScore();
 			GUI.Label(new Rect(370,295,150,iLabelHight), iTemp.ToString(),lblStyleRecord);
@@ -491,7 +490,7 @@ public class ResultWindowScript : MonoBehaviour
 		iFrame+=iInterval;
 		
 		
-		if(fScoreViewFrame>iFrame) 
+		if(iScoreViewFrame>iFrame) 
 		{
 			int iTemp = (int)gMain.GameTime.RemainTime();
 			GUI.Label(new Rect(320,380,192,iLabelHight), iTemp.ToString(),lblStyleRecord);
@@ -499,7 +498,7 @@ public class ResultWindowScript : MonoBehaviour
 		
 		iFrame+=iInterval;
 		
-		if(fScoreViewFrame>iFrame) 
+		if(iScoreViewFrame>iFrame) 
 		{
 			int iTemp = gMain.GetComboSystem().GetTotalPlayScore();
 			GUI.Label(new Rect(490,160,192,iLabelHight), iTemp.ToString(),lblStyleRecord);
@@ -507,7 +506,7 @@ public class ResultWindowScript : MonoBehaviour
 		
 		iFrame+=iInterval;
 		
-		if(fScoreViewFrame>iFrame) 
+		if(iScoreViewFrame>iFrame) 
 		{
 			bScoreView = true;
 			bBestScoreView = true;
@@ -559,10 +558,10 @@ public class ResultWindowScript : MonoBehaviour
 			if(iMarkIndex>RankingMark.Length-1)
 				iMarkIndex = RankingMark.Length-1;
 			Texture2D rankIcon = RankingMark[iMarkIndex];
-			float iWidth = rankIcon.width;
-			float iHeight = rankIcon.height;
-			GUI.DrawTexture(new Rect(80,150,iWidth,iHeight),rankIcon);
-			GUI.DrawTexture(new Rect(120,150,iWidth,iHeight),rankIcon);
+			float fWidth = rankIcon.width;
+			float fHeight = rankIcon.height;
+			GUI.DrawTexture(new Rect(80,150,fWidth,fHeight),rankIcon);
+			GUI.DrawTexture(new Rect(120,150,fWidth,fHeight),rankIcon);
 		}
 		else
 		{
@@ -573,9 +572,9 @@ public class ResultWindowScript : MonoBehaviour
 			if(iMarkIndex>RankingMark.Length-1)
 				iMarkIndex = RankingMark.Length-1;
 			Texture2D rankIcon = RankingMark[iMarkIndex];
-			float iWidth = rankIcon.width;
-			float iHeight = rankIcon.height;
-			GUI.DrawTexture(new Rect(100,150,iWidth,iHeight),rankIcon);
+			float fWidth = rankIcon.width;
+			float fHeight = rankIcon.height;
+			GUI.DrawTexture(new Rect(100,150,fWidth,fHeight),rankIcon);
 			
 		}
 	}

@@ -3,7 +3,7 @@ using UnityEngine;
 public class TitleStartScript : MonoBehaviour
 {
 
-    bool bShowSelectStage;
+    bool bSelectStageLoaded;
     bool showStageSelect; 
 
     void Start()
@@ -34,9 +34,9 @@ public class TitleStartScript : MonoBehaviour
 
         // The flag makes SelectStage load only once, even though both conditions can hold on many
         // frames.
-        if (showStageSelect && !bShowSelectStage)
+        if (showStageSelect && !bSelectStageLoaded)
         {
-            bShowSelectStage = true;
+            bSelectStageLoaded = true;
 
             Application.LoadLevelAdditive("SelectStage");
         }
