@@ -54,8 +54,7 @@ public class Arrow : MonoBehaviour
 
     public int GetDamage()
     {
-        float f = iMaxDamage * fDamageRate;
-        return (int)f;
+        return (int)(iMaxDamage * fDamageRate);
     }
 
     void OnTriggerEnter(Collider col)

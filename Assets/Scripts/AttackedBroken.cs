@@ -14,7 +14,7 @@ public class AttackedBroken : MonoBehaviour {
             if (itemDrop)
             {
                 // Items drop before the object is destroyed, while the component is still there.
-                GetComponent<Item_Drop_Script>().GenerateItem();
+                itemDrop.GenerateItem();
             }
 			Destroy(gameObject);
         }

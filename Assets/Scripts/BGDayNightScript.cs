@@ -21,7 +21,7 @@ public class BGDayNightScript : MonoBehaviour {
 			
 		// Every three sub-stages share one background, cycling day, afternoon, night: sub-stages
 		// 0-2 day, 3-5 afternoon, 6-8 night, 9 back to day.
-		int iNum = (int)( pStage.SubStageNum / 3 );
+		int iNum = pStage.SubStageNum / 3;
 		
 		if((iNum % 3) == 0)
 		{

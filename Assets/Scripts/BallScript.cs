@@ -72,8 +72,8 @@ public class BallScript : MonoBehaviour
                 bBallStop = true;
                 // While paused, the first frame stores velocity and position; later frames pin the
                 // ball to that position.
-                saveBallVelocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, rigidbody.velocity.z);
-                saveBallPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+                saveBallVelocity = rigidbody.velocity;
+                saveBallPosition = transform.position;
             }
             else
             {
@@ -133,7 +133,7 @@ public class BallScript : MonoBehaviour
         // With iMaxPuntureStep 4 and step 0, percent is 1 and the cap is |force| times 0.5 plus
         // 0.5 times fMaxValocityValue; at the last step only half of |force| is left. A zero
         // iMaxPuntureStep divides by zero.
-        float percent = (float)(this.iMaxPuntureStep - this.iCurrentPuntureStep) / (float)(this.iMaxPuntureStep);
+        float percent = (float)(this.iMaxPuntureStep - this.iCurrentPuntureStep) / this.iMaxPuntureStep;
         
         return vForce.magnitude * 0.5f + vForce.magnitude * 0.5f * percent * fMaxValocityValue;
     }
@@ -195,7 +195,6 @@ public class BallScript : MonoBehaviour
         {
             Destroy(gameObject);
 
-            GameMainScript gMain = GlobalGameData.instance.gGameMain;
             gMain.punctureBall();
             AudioSource.PlayClipAtPoint(audio_Distinguish, transform.position);
         }
@@ -215,7 +214,6 @@ public class BallScript : MonoBehaviour
             newBall.rigidbody.velocity = new Vector3(0, 0, 0);
             newBall.rigidbody.AddForce(new Vector3(-120, 100, 0));
             
-            GameMainScript gMain = GlobalGameData.instance.gGameMain;
             gMain.generateBall();
 
 			if(ItemDropScript)

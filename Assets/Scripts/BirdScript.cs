@@ -73,7 +73,7 @@ public class BirdScript : MonoBehaviour
 			Item_Drop_Script itemDrop = GetComponent<Item_Drop_Script>();
             if (itemDrop)
             {
-                GetComponent<Item_Drop_Script>().GenerateItem();
+                itemDrop.GenerateItem();
             }
             Die();
         }

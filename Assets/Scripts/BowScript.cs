@@ -133,7 +133,7 @@ public class BowScript : MonoBehaviour
 
         objArrow.rigidbody.AddForce(objArrow.transform.up * fForceRate * iMaxShootForce);
         
-        Arrow scriptArrow = objArrow.gameObject.GetComponent<Arrow>();
+        Arrow scriptArrow = objArrow.GetComponent<Arrow>();
         scriptArrow.fDamageRate = fForceRate;
         scriptArrow.SetArrowData(this, (int)_ArrowType);
         // The fire effect is placed at the given pos; the bullet itself always starts at
@@ -157,7 +157,7 @@ public class BowScript : MonoBehaviour
         objArrow.transform.position = WaterPoleFirePoint.position;
         objArrow.transform.rotation = WaterPoleFirePoint.rotation;
         
-        Arrow scriptArrow = objArrow.gameObject.GetComponent<Arrow>();
+        Arrow scriptArrow = objArrow.GetComponent<Arrow>();
         scriptArrow.fDamageRate = fForce;
         scriptArrow.SetArrowData(this, (int)_ArrowType);
         Instantiate(waterFireEffect, FirePoint.position, Quaternion.identity);

@@ -25,7 +25,7 @@ public class CameraSettingScript : MonoBehaviour {
 		fAspect4_3 = 4.0f/3;
 		fAspect3_2 = 3.0f/2;
         
-        float fCurrentAspect = (float)Screen.width / (float)Screen.height;
+        float fCurrentAspect = (float)Screen.width / Screen.height;
         // Exact float equality: only screens whose width/height divides to exactly 4/3 or 3/2 get
         // the matching camera.
         if(fCurrentAspect == fAspect4_3)

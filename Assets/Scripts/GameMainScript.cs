@@ -117,7 +117,6 @@ public class GameMainScript : MonoBehaviour {
 			iBallIndex++;
 		}
 		
-		ReverseEffectPos = new Vector3();
 		// Keep the sign's placed position, then park it far off screen until a reverse is active.
 		ReverseEffectPos = ReverseEffect.transform.position;
 		HidePos = new Vector3(10000.0f, 10000.0f, 10000.0f);
@@ -451,7 +450,7 @@ public class GameMainScript : MonoBehaviour {
 		Texture2D img;
 		GUIStyle btn_Style = mySkin.FindStyle("OptionBtn");
 		
-		img = (Texture2D)btn_Style.normal.background;
+		img = btn_Style.normal.background;
 		// The button rectangle is taken from the skin style's background texture size.
 		if(bGameOver == false && GUI.Button(new Rect(optBtnPos.x, optBtnPos.y, img.width, img.height), string.Empty, btn_Style))
 		{	

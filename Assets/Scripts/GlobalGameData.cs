@@ -399,7 +399,7 @@ public class GlobalGameData : MonoBehaviour {
 	        writer = t.CreateText();
 	    }
 	    else{
-	        writer = t.CreateText();;
+	        writer = t.CreateText();
 	    }
 	    writer.Write(_data);
 	    writer.Close();
@@ -434,7 +434,6 @@ public class GlobalGameData : MonoBehaviour {
 	private object DeserializeObject(string pXmlizedString){
 	    XmlSerializer xs = new XmlSerializer(typeof(LevelClearData));
 	    MemoryStream memoryStream = new MemoryStream(StringToUTF8ByteArray(pXmlizedString));
-	    XmlTextWriter _pXmlizedString = new XmlTextWriter(memoryStream, Encoding.UTF8);
 	    return xs.Deserialize(memoryStream);
 	}
 	

@@ -168,8 +168,7 @@ public class LifeGageScript : MonoBehaviour {
 	{
 		// For example, 57.3 seconds gives TimeQuot 5 and TimeRemainder (57.3-50)*0.1 = 0.73.
 		int TimeQuot = (int)gTimer.RemainTime()/10; // 초당분
-		float TimeRemainder = 0;			
-		TimeRemainder = (gTimer.RemainTime() - TimeQuot*10) * 0.1f;						
+		float TimeRemainder = (gTimer.RemainTime() - TimeQuot*10) * 0.1f;						
 		
 		// Any change in the count triggers an effect here. OnGUI triggers only on a decrease.
 		if(BeforeTimeQuot!=TimeQuot)
@@ -199,8 +198,7 @@ public class LifeGageScript : MonoBehaviour {
 		
 		// The cast binds to RemainTime before the division: 57.3 becomes 57, then 5.
 		int TimeQuot = (int)gTimer.RemainTime()/10; // 초당분
-		float TimeRemainder = 0;			
-		TimeRemainder = (gTimer.RemainTime() - TimeQuot*10) * 0.1f;						
+		float TimeRemainder = (gTimer.RemainTime() - TimeQuot*10) * 0.1f;						
 		
 		if(BeforeTimeQuot>TimeQuot)
 		{			

@@ -86,7 +86,7 @@ public class PlayerScript : MonoBehaviour {
         dicAniName.Add(E_FiremanAni.E_Fireman_Attacked, "fireman_Attacked");
         dicAniName.Add(E_FiremanAni.E_Fireman_Die, "fireman_dead");
 
-        gMain = GlobalGameData.instance.gGameMain; ;
+        gMain = GlobalGameData.instance.gGameMain;
         gTimer = GameObject.Find("Timer").GetComponent<TimerScript>();
 
         oWeapon = gameObject.GetComponentInChildren<BowScript>();

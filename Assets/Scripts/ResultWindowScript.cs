@@ -128,8 +128,8 @@ public class ResultWindowScript : MonoBehaviour
 		UIButton btnRetry = UIButton.create("Popup_button_retry_nor.png","Popup_button_retry_push.png" , 0, 0);
 		// Each button's native texture size is scaled by the reference ratios before it is placed
 		// as fractions of the screen from the top and right edges.
-		int iBtnWidth = (int)((float)btnRetry.width * fScale_X);
-		int iBtnHeight = (int)((float)btnRetry.height * fScale_Y);				
+		int iBtnWidth = (int)(btnRetry.width * fScale_X);
+		int iBtnHeight = (int)(btnRetry.height * fScale_Y);				
 		btnRetry.setSize(iBtnWidth,iBtnHeight);				
 		btnRetry.positionFromTopRight(0.65f, 0.075f);			
 		btnRetry.onTouchUpInside += OnRetryBtnClick;					
@@ -149,8 +149,8 @@ public class ResultWindowScript : MonoBehaviour
 	{
 		UIButton btnNextStage = UIButton.create("Popup_button_next_nor.png","Popup_button_next_push.png" , 0, 0);
 		
-		int iBtnWidth = (int)((float)btnNextStage.width * fScale_X);
-		int iBtnHeight = (int)((float)btnNextStage.height * fScale_Y);				
+		int iBtnWidth = (int)(btnNextStage.width * fScale_X);
+		int iBtnHeight = (int)(btnNextStage.height * fScale_Y);				
 		btnNextStage.setSize(iBtnWidth,iBtnHeight);		
 		btnNextStage.positionFromTopRight(0.45f, 0.06f);						
 		btnNextStage.onTouchUpInside += OnNextStageBtnClick;					
@@ -171,8 +171,8 @@ public class ResultWindowScript : MonoBehaviour
 	void _UI_StageSelectBtn()
 	{
 		UIButton btnSelectStage = UIButton.create("Popup_button_selectlevel_nor.png","Popup_button_selectlevel_push.png" , 0, 0);
-		int iBtnWidth = (int)((float)btnSelectStage.width * fScale_X);
-		int iBtnHeight = (int)((float)btnSelectStage.height * fScale_Y);				
+		int iBtnWidth = (int)(btnSelectStage.width * fScale_X);
+		int iBtnHeight = (int)(btnSelectStage.height * fScale_Y);				
 		btnSelectStage.setSize(iBtnWidth,iBtnHeight);			
 		btnSelectStage.positionFromTopRight(0.25f, 0.075f);			
 		btnSelectStage.onTouchUpInside += OnStageSelectBtnClick;					
@@ -202,13 +202,13 @@ public class ResultWindowScript : MonoBehaviour
 				iMarkIndex = RankingMark.Length-1;
 			
 			UITexture rankIcon = UITexture.create(filename[iMarkIndex], 80, 150);
-			int iWidth = (int)((float)rankIcon.width * fScale_X);
-			int iHeight = (int)((float)rankIcon.height * fScale_Y);		
+			int iWidth = (int)(rankIcon.width * fScale_X);
+			int iHeight = (int)(rankIcon.height * fScale_Y);		
 			rankIcon.setSize(iWidth,iHeight);
 			
 			rankIcon = UITexture.create(filename[iMarkIndex], 120, 150);
-			iWidth = (int)((float)rankIcon.width * fScale_X);
-			iHeight = (int)((float)rankIcon.height * fScale_Y);		
+			iWidth = (int)(rankIcon.width * fScale_X);
+			iHeight = (int)(rankIcon.height * fScale_Y);		
 			rankIcon.setSize(iWidth,iHeight);
 		}
 		else
@@ -223,8 +223,8 @@ public class ResultWindowScript : MonoBehaviour
 			
 			
 			UITexture rankIcon = UITexture.create(filename[iMarkIndex], 80, 150);
-			int iWidth = (int)((float)rankIcon.width * fScale_X);
-			int iHeight = (int)((float)rankIcon.height * fScale_Y);			
+			int iWidth = (int)(rankIcon.width * fScale_X);
+			int iHeight = (int)(rankIcon.height * fScale_Y);			
 			rankIcon.setSize(iWidth,iHeight);			
 		}
 	}
@@ -317,8 +317,8 @@ public class ResultWindowScript : MonoBehaviour
 		string filename = iWin == 1 ? "Popup_Result_text_levelcleared.png"  : "Popup_Result_text_failed.png";
 		
 		UITexture Popup_Result_text = UITexture.create(filename, 0, 0);
-		int iWidth = (int)((float)Popup_Result_text.width * fScale_X);
-		int iHeight = (int)((float)Popup_Result_text.height * fScale_Y);		
+		int iWidth = (int)(Popup_Result_text.width * fScale_X);
+		int iHeight = (int)(Popup_Result_text.height * fScale_Y);		
 		Popup_Result_text.setSize(iWidth,iHeight);
 		Popup_Result_text.positionCenterX();		
 	}
@@ -326,8 +326,8 @@ public class ResultWindowScript : MonoBehaviour
 	void _UI_Result_BG()
 	{
 		UITexture Popup_bg_Result = UITexture.create("Popup_bg_Result.png", 0, 0);
-		int iWidth = (int)((float)Popup_bg_Result.width * fScale_X);
-		int iHeight = (int)((float)Popup_bg_Result.height * fScale_Y);		
+		int iWidth = (int)(Popup_bg_Result.width * fScale_X);
+		int iHeight = (int)(Popup_bg_Result.height * fScale_Y);		
 		Popup_bg_Result.setSize(iWidth,iHeight);
 		Popup_bg_Result.positionCenter();
 	}

@@ -121,15 +121,15 @@ public  class SelectStageScript : MonoBehaviour {
                     float height= btn.height * fScale_Y;                    
 					// Step between buttons as a fraction of the screen, plus a 1% gap; e.g. a 100
 					// px wide button on an 800 px screen steps 0.135.
-					float fPosX = width / (float)Screen.width;
+					float fPosX = width / Screen.width;
 					fPosX += 0.01f;					
-					float fPosY = height / (float)Screen.height;
+					float fPosY = height / Screen.height;
 					fPosY += 0.01f;
 
 					btn.setSize((int)width, (int)height);
                     // Row steps by the height fraction and column by the width fraction; all three
                     // pages share the same slots and only visibility separates them.
-                    btn.positionFromTopLeft(0.22f + (float)i * fPosY, 0.25f + (float)j * fPosX);
+                    btn.positionFromTopLeft(0.22f + i * fPosY, 0.25f + j * fPosX);
                     
                     btn.touchDownSound = SoundClick;
                     StageBtn.Add(btn);
@@ -141,7 +141,7 @@ public  class SelectStageScript : MonoBehaviour {
                     string Numtext = iNumTenDigit.ToString() + ".png";
 
                     UIButton btn2 = UIButton.create(Numtext, Numtext, 0, 0);
-                    btn2.positionFromTopLeft(0.26f + (float)i * fPosY, 0.26f + (float)j * fPosX);
+                    btn2.positionFromTopLeft(0.26f + i * fPosY, 0.26f + j * fPosX);
                     // Digit images are disabled so touches do not register on them.
                     btn2.disabled = true;
                     StageNumTenDigit.Add(btn2);
@@ -151,7 +151,7 @@ public  class SelectStageScript : MonoBehaviour {
                     string Numtext2 = iNumOneDigit.ToString() + ".png";
 
                     UIButton btn3 = UIButton.create(Numtext2, Numtext2, 0, 0);
-                    btn3.positionFromTopLeft(0.26f + (float)i * fPosY, 0.30f + (float)j * fPosX);
+                    btn3.positionFromTopLeft(0.26f + i * fPosY, 0.30f + j * fPosX);
                     btn3.disabled = true;
                     StageNumOneDigit.Add(btn3);
                 }

@@ -20,11 +20,9 @@ public class StageMainScript : MonoBehaviour {
         GlobalGameData.instance.gStageMain = this;
 
         //맵에 있는 공의 갯수
-        GameObject[] BallNum;
         // Counts balls tagged "Ball" at start; balls created later must be reported through
         // generateBall.
-        BallNum = GameObject.FindGameObjectsWithTag("Ball");
-        iCurrentBallNum = BallNum.Length;
+        iCurrentBallNum = GameObject.FindGameObjectsWithTag("Ball").Length;
 
         bEndGame = false;
 

@@ -27,7 +27,7 @@ public class TitleMainScript : MonoBehaviour
 	void Start ()
 	{
 		// The "Sound" preference defaults to 1 when unset. A stored 0 mutes all audio globally.
-		AudioListener.volume = (float)PlayerPrefs.GetInt ("Sound", 1);
+		AudioListener.volume = PlayerPrefs.GetInt ("Sound", 1);
 		// Parks the start button animation off-screen at x=100 until the intro animation has
 		// finished.
 		Start_Btn_Ani.transform.position = new Vector3 (100, 0, 0);
@@ -90,9 +90,6 @@ public class TitleMainScript : MonoBehaviour
 		GUI.matrix = Matrix4x4.TRS (Vector3.zero, Quaternion.identity, new Vector3 (Screen.width / 800f, Screen.height / 480f, 1));
 		
 		GUI.skin = TitleSkin;
-		
-		GUIStyle style = new GUIStyle ();
-		style.normal.background = TitleBack;
 		
 		if (bOptionWindow) {
 			
