@@ -41,8 +41,8 @@ public class BallScript : MonoBehaviour
         gMain = GlobalGameData.instance.gGameMain;
         ItemDropScript = GetComponent<Item_Drop_Script>();
 
-        saveBallVelocity = new Vector3(0, 0, 0);
-        saveBallPosition = new Vector3(0, 0, 0);
+        saveBallVelocity = Vector3.zero;
+        saveBallPosition = Vector3.zero;
         bBallStop = false;
         bBounce = false;
 	}
@@ -204,14 +204,14 @@ public class BallScript : MonoBehaviour
             // The two halves start 0.2 apart and are pushed in opposite directions, so they don't
             // overlap.
             transform.position = new Vector3(transform.position.x + 0.1f, transform.position.y, transform.position.z);
-            rigidbody.velocity = new Vector3(0, 0, 0);
+            rigidbody.velocity = Vector3.zero;
             rigidbody.AddForce(new Vector3(120, 100, 0));
 
             // The copy is cloned after the scale and step change, so it takes the new size and
             // step.
             BallScript newBall = Instantiate(GetComponent<BallScript>(), transform.position, transform.rotation) as BallScript;
             newBall.transform.position = new Vector3(newBall.transform.position.x - 0.1f, newBall.transform.position.y, newBall.transform.position.z);
-            newBall.rigidbody.velocity = new Vector3(0, 0, 0);
+            newBall.rigidbody.velocity = Vector3.zero;
             newBall.rigidbody.AddForce(new Vector3(-120, 100, 0));
             
             gMain.generateBall();

@@ -89,7 +89,7 @@ public class BowScript : MonoBehaviour
     void OnGUI()
     {
         // GUI is laid out on an 800x480 grid and scaled to the real screen.
-        GUI.matrix = Matrix4x4.TRS (new Vector3 (0, 0, 0), Quaternion.identity, new Vector3 (Screen.width / 800.0f, Screen.height / 480.0f, 1.0f));        
+        GUI.matrix = Matrix4x4.TRS (Vector3.zero, Quaternion.identity, new Vector3 (Screen.width / 800.0f, Screen.height / 480.0f, 1.0f));        
 		
 		Texture2D weaponIcon = WeaponIcons[(int)ArrowFireType];
         GUI.DrawTexture(new Rect(WeaponIconPos.x, WeaponIconPos.y, weaponIcon.width, weaponIcon.height), weaponIcon);

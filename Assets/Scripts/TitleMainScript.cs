@@ -61,7 +61,7 @@ public class TitleMainScript : MonoBehaviour
 		// The flag makes this run only once, the first frame after the intro stops playing.
 		if (!Title_Appear_Ani.GetComponent<Animation> ().isPlaying && !bShowStartBtn) {
 			bShowStartBtn = true;
-			Start_Btn_Ani.transform.position = new Vector3 (0, 0, 0);
+			Start_Btn_Ani.transform.position = Vector3.zero;
 		}
 		
 		Update_UI ();
