@@ -3,9 +3,6 @@ using System;
 
 [Serializable]
 public class endingScript : MonoBehaviour {
-	public endingScript () {
-	}
-	
 	public virtual void playfiremanmoveL () {
 		// Uses the legacy Animation component; a clip named "fireman_move_L" must exist on it.
 		animation.Play ("fireman_move_L");
