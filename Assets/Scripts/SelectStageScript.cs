@@ -339,8 +339,8 @@ public  class SelectStageScript : MonoBehaviour {
                 // wide and each row 290/3 high.
                 Rect RectStage = new Rect(165 + guiX + j * fInner_W / 4, 100 + guiY + i * fInner_H / 3, tex.width, tex.height);
 
-                bool bLock = false;
-                bool bReadyToEnter = false;        //플레이 할수있는 스테이지 체크
+                bool bOpen = false;
+                bool bCleared = false;
                 
                 // 0-based level index; page 1, row 2, column 3 gives 12 + 8 + 3 = 23.
                 int iTotalLevelNum = iCurrentStagePage * 12 + i * 4 + j;
@@ -352,8 +352,8 @@ public  class SelectStageScript : MonoBehaviour {
                     // clear mark.
                     if (GlobalGameData.instance.m_ClearData.ClearData[0][iTotalLevelNum][0].TotalScore != 0)
                     {
-                        bLock = true;
-                        bReadyToEnter = true;
+                        bOpen = true;
+                        bCleared = true;
                     }
                     else if (iTotalLevelNum > 0)
                     {
@@ -361,23 +361,23 @@ public  class SelectStageScript : MonoBehaviour {
                         // score.
                         if (GlobalGameData.instance.m_ClearData.ClearData[0][iTotalLevelNum - 1][0].TotalScore != 0)
                         {
-                            bLock = true;
+                            bOpen = true;
                         }
                     }
                     
                     //첫스테이지 제외는 선행 스테이지 클리어시 오픈
                     if (iTotalLevelNum == 0)
-                        bLock = true;
+                        bOpen = true;
                 }//if (!bTest)
                 else
                 {
                     // Test mode opens every level and marks each as cleared.
-                    bLock = true;
-                    bReadyToEnter = true;
+                    bOpen = true;
+                    bCleared = true;
                 }
                 
                 //스테이지 버튼
-                if(bLock == false)
+                if(bOpen == false)
                 {
                     GUI.Box(RectStage, string.Empty, "SelectStageDisableBtn");
                 }
@@ -388,7 +388,7 @@ public  class SelectStageScript : MonoBehaviour {
                 }
 
                 //클리어 마크
-                if (bReadyToEnter)
+                if (bCleared)
                 {
                     Rect RectClearMark = new Rect(RectStage);
                     // Clear mark sits 63 layout units below the top of the button.
